@@ -3,7 +3,7 @@
  * failures into an empty string or false, except the variants that rethrow. Path builders
  * normalise with ChangeSlashToBackSlash and then ClearExcessBackSlashes before joining a relative
  * path onto a base folder. PHP discovery lists the subfolders of bin\php under
- * Settings.GetBaseMampPath(), turns each folder name into a numeric key and returns the entries in
+ * Settings.GetBaseBridatiaPath(), turns each folder name into a numeric key and returns the entries in
  * key order; GetPHPVersionsFromDirectoryNoPhpPrefix strips the php prefix from that result. The
  * rest covers recursive copy and delete, MD5 and SHA-1 digests, file version reads, config lookups
  * and access-rule checks.
@@ -425,10 +425,10 @@ namespace checkMAMPservers
 
         public static bool FileExistsInMampFolder(string filename)
         {
-            // Relative names are appended to Settings.GetBaseMampPath() with no separator added.
+            // Relative names are appended to Settings.GetBaseBridatiaPath() with no separator added.
             if (!Path.IsPathRooted(filename))
             {
-                filename = Settings.GetBaseMampPath() + filename;
+                filename = Settings.GetBaseBridatiaPath() + filename;
             }
 
             return FileExists(filename);
@@ -463,7 +463,7 @@ namespace checkMAMPservers
 
             if (string.IsNullOrEmpty(mainpath))
             {
-                mainpath = Settings.GetBaseMampPath();
+                mainpath = Settings.GetBaseBridatiaPath();
             }
 
             //path with mamp folder but no name specified. we add the name here
@@ -630,7 +630,7 @@ namespace checkMAMPservers
         /// </summary>
         public static Dictionary<double, string> PHPVersionsFromDirectory(bool descending)
         {
-            List<string> dirs = GetAllFileNamesFromDirectory(Settings.GetBaseMampPath() + "bin\\php\\");
+            List<string> dirs = GetAllFileNamesFromDirectory(Settings.GetBaseBridatiaPath() + "bin\\php\\");
             SimpleLogger.Add2LogDirectly("GetAllFileNamesFromDirectory count:" + dirs.Count.ToString());
             Dictionary<double, string> PHPVerionsDict = new Dictionary<double, string>();
 
@@ -933,7 +933,7 @@ namespace checkMAMPservers
 
         public static bool CheckIfProIsInstalled()
         {
-            if (File.Exists(Settings.GetBaseMampPath() + "MAMPPRO.exe"))
+            if (File.Exists(Settings.GetBaseBridatiaPath() + "MAMPPRO.exe"))
             {
                 return true;
             }

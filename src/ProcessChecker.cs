@@ -76,7 +76,7 @@ namespace checkMAMPservers {
 
             Parser parse = new Parser(Settings.GetBaseBridatiaPath() + Constants.apacheconfpath, Settings.GetBaseBridatiaPath() + Constants.mysqlconfpath);
             string mampconfpath = Settings.GetBaseBridatiaPath() + "BRIDATIA.exe.config";
-            string webservername = FileManager.GetValueFromBRIDATIAAppConfFile("WebServer", mampconfpath);
+            string webservername = FileManager.GetValueFromMAMPAppConfFile("WebServer", mampconfpath);
             // The web server type comes from the "WebServer" value in the app's exe.config.
             var webserver = ChooseWebServer(webservername, parse);
             if (webserver.IsRunning()) return true;

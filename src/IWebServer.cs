@@ -1,0 +1,7 @@
+namespace checkMAMPservers
+{
+    public interface IWebServer
+    {
+        bool IsRunning();
+    }
+}
