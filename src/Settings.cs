@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.IO;
 
 namespace checkMAMPservers
 {
@@ -7,11 +8,12 @@ namespace checkMAMPservers
     {
         /// <summary>
         /// The checker lives in the stack's install folder, so that folder is the running program's
-        /// own one; it ends with a folder separator.
+        /// own one; it ends with a folder separator, which a test runner's domain may leave off.
         /// </summary>
         public static string GetBaseBridatiaPath()
         {
-            return AppDomain.CurrentDomain.BaseDirectory;
+            string path = AppDomain.CurrentDomain.BaseDirectory;
+            return path.EndsWith(Path.DirectorySeparatorChar.ToString()) ? path : path + Path.DirectorySeparatorChar;
         }
 
         public static string GetCurrentLanguageCode()
