@@ -31,9 +31,9 @@ namespace checkMAMPservers
         }
         public static string CreateRandomString()
         {
-            // Both halves draw from this one Random, so calls made within the same clock tick get
-            // the same seed and return the same string.
-            Random random = new Random((int)DateTime.Now.Ticks);
+            // Both halves draw from this one Random, seeded from a new Guid so that calls made
+            // within the same clock tick still differ.
+            Random random = new Random(Guid.NewGuid().GetHashCode());
 
             string firststr = RandomString(random, 4);
             string secondstr = RandomString(random, 4);
@@ -99,8 +99,8 @@ namespace checkMAMPservers
         }
         public static string DateTimeSQLite(DateTime datetime)
         {
-            // Parts are not zero-padded: a time of 09:07:04 and 10 ms is written 9:7:4.10.
-            string text = string.Format("{0}-{1}-{2} {3}:{4}:{5}.{6}",
+            // Parts are zero-padded: a time of 09:07:04 and 10 ms is written 09:07:04.010.
+            string text = string.Format("{0:0000}-{1:00}-{2:00} {3:00}:{4:00}:{5:00}.{6:000}",
                 datetime.Year, datetime.Month, datetime.Day,
                 datetime.Hour, datetime.Minute, datetime.Second, datetime.Millisecond);
             return text;
@@ -154,9 +154,8 @@ namespace checkMAMPservers
             }
             else if (type.IsArray)
             {
-                // The element type comes from the array's full name with "[]" removed, so
-                // System.Int32[] resolves to System.Int32.
-                var elementType = Type.GetType(type.FullName.Replace("[]", string.Empty));
+                // The element type of System.Int32[][] is System.Int32[].
+                var elementType = type.GetElementType();
                 var array = obj as Array;
                 var copied = Array.CreateInstance(elementType, array.Length);
 

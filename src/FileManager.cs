@@ -689,11 +689,11 @@ namespace checkMAMPservers
 
                     double userdouble = Convert.ToDouble(uservalue, ci);
                     SimpleLogger.Add2LogDirectly("finald:" + userdouble.ToString());
-                    // A duplicate key is only logged here. The Add below then throws
-                    // ArgumentException whenever it runs for that key.
+                    // A duplicate key is logged and its folder skipped, so the first folder stays.
                     if (PHPVerionsDict.ContainsKey(userdouble))
                     {
                         SimpleLogger.Add2LogDirectly("There is more than one PHP version with the same name. Please remove the same PHP version number folder." + userdouble.ToString());
+                        continue;
                     }
 
 
@@ -841,11 +841,10 @@ namespace checkMAMPservers
         public static string FixIconPathFileName(string filePath)
         {
             // Keeps the text up to and including the first .exe, so C:\x\app.exe,0 becomes
-            // C:\x\app.exe.
-            if (!filePath.EndsWith(".exe"))
+            // C:\x\app.exe; a path without .exe stays as it is.
+            int indexlocini = filePath.IndexOf(".exe");
+            if (!filePath.EndsWith(".exe") && indexlocini >= 0)
             {
-                int indexlocini = filePath.IndexOf(".exe");
-
                 filePath = filePath.Substring(0, indexlocini + 4);
             }
 
@@ -1000,7 +999,7 @@ namespace checkMAMPservers
             using (FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             {
                 Int64 tokenCount = 0;
-                Int64 endPosition = fs.Length / sizeOfChar;
+                Int64 endPosition = fs.Length;
 
                 for (Int64 position = sizeOfChar; position < endPosition; position += sizeOfChar)
                 {

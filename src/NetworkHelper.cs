@@ -150,8 +150,9 @@ namespace checkMAMPservers
             byte[] buffer = Encoding.ASCII.GetBytes(data);
 
             PingReply reply = myPing.Send(Constants.mampdownloadsite, timeout, buffer, pi);
+            myPing.Dispose();
 
-            return true;
+            return reply.Status == IPStatus.Success;
         }
 
         public static string RandomizeMAMPRepositoryServerName()
@@ -180,6 +181,7 @@ namespace checkMAMPservers
             catch (Exception e)
             {
                 //Port is closed which returns an error
+                tcpclient.Close();
             }
 
             return false;

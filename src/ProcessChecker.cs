@@ -97,10 +97,12 @@ namespace checkMAMPservers {
                                 FileManager.ClearExcessBackSlashes(Settings.GetBaseBridatiaPath() + Constants.mainconfPath + phpversion + "\\php.ini"));
 
             } else {
-                // If the Apache port text does not parse, TryParse sets the out value to 0, not
-                // 80, so the 80 default never survives.
-                int webserverport = 80;
-                int.TryParse(parse.getApachePortFromConf(), out webserverport);
+                // If the Apache port text does not parse, the 80 default is used.
+                int webserverport;
+                if (!int.TryParse(parse.getApachePortFromConf(), out webserverport))
+                {
+                    webserverport = 80;
+                }
                 web = new ApacheWebServer(webserverport);
             }
 

@@ -147,6 +147,10 @@ namespace checkMAMPservers.Tests
                 Assert.False(ProccessHelper.IsProcessActiveByName(Constants.PROC_APACHE, false, true, httpd));
             }
             finally { Stop(parent); }
+
+            // The killed child stays a zombie httpd until init reaps it, and later tests would count it.
+            for (int i = 0; i < 50 && Process.GetProcessesByName(Constants.PROC_APACHE).Length > 0; i++)
+                System.Threading.Thread.Sleep(100);
         }
 
         [Fact]
@@ -168,6 +172,33 @@ namespace checkMAMPservers.Tests
             Assert.Equal(string.Empty, missing.getApachePortFromConf());
             Assert.Equal(string.Empty, missing.GetPHPversion());
             Assert.Equal(string.Empty, missing.GetMySQLDataDirFromConf());
+        }
+
+        [Fact]
+        public void ConversionsCopyJaggedArraysAndPadDates()
+        {
+            int[][] jagged = { new[] { 1, 2 } };
+            int[][] copy = (int[][])Conversions.DeepCopy(jagged);
+            Assert.NotSame(jagged[0], copy[0]);
+            Assert.Equal(jagged, copy);
+
+            Assert.Equal("2026-01-02 03:04:05.010", Conversions.DateTimeSQLite(new DateTime(2026, 1, 2, 3, 4, 5, 10)));
+        }
+
+        [Fact]
+        public void FileManagerReadsUnicodeEndTokensAndSkipsDuplicatePHPVersions()
+        {
+            Directory.CreateDirectory(Temp);
+            string log = Path.Combine(Temp, "log.txt");
+            File.WriteAllBytes(log, System.Text.Encoding.Unicode.GetBytes("a\nb\nc"));
+            Assert.Equal("b\nc", FileManager.ReadEndTokens(log, 2, System.Text.Encoding.Unicode, "\n"));
+
+            // php5.4.1 and php5.4.01 both give the key 54.01; the first folder stays.
+            string php = Path.Combine(Settings.GetBaseBridatiaPath(), "bin", "php");
+            Directory.CreateDirectory(Path.Combine(php, "php5.4.1"));
+            Directory.CreateDirectory(Path.Combine(php, "php5.4.01"));
+            try { Assert.Single(FileManager.PHPVersionsFromDirectory(false)); }
+            finally { Directory.Delete(php, true); }
         }
     }
 }
