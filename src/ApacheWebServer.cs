@@ -56,11 +56,11 @@ namespace checkMAMPservers
             {
                 // The latest non-child Apache process is killed first, then the latest
                 // child-flagged one that remains.
-                var parentapareId = ProccessHelper.GetLatestProcessID(Constants.PROC_APACHE, false, null);
-                ProccessHelper.KillProcessAndChildren((int)parentapareId);
+                var parentApacheId = ProccessHelper.GetLatestProcessID(Constants.PROC_APACHE, false, null);
+                ProccessHelper.KillProcessAndChildren(parentApacheId);
 
                 var procid = ProccessHelper.GetLatestProcessID(Constants.PROC_APACHE, true, null);
-                ProccessHelper.KillProcessAndChildren((int)procid);
+                ProccessHelper.KillProcessAndChildren(procid);
             }
             OperationSuccess();
         }
@@ -84,7 +84,7 @@ namespace checkMAMPservers
         /// Polls once per second up to ten times for a child of the started Apache process, then
         /// checks once more and throws if still absent, so it takes about ten seconds at most.
         /// </summary>
-        private void WaitForApacheChild(string p, int ProcID)
+        private void WaitForApacheChild(string processName, int ProcID)
         {
             int i = 0;
             while (i < 10)

@@ -20,16 +20,16 @@ namespace checkMAMPservers {
 
             // All three checks run before the combined test, so each probe executes even when an
             // earlier one already found something running.
-            var PHPreload = ProccessStartManager.CheckAnyMAMPandPROappIsRunnig();
-            var webserverrunningPROP = CheckWebServer();
+            var appsRunning = ProccessStartManager.CheckAnyMAMPandPROappIsRunnig();
+            var webServerRunning = CheckWebServer();
 
             // The MySQL check passes the data directory read from the MySQL config, so it depends
             // on that config parsing.
-            var PRODBrunning = ProccessHelper.IsProcessActiveByName(Constants.PROC_MYSQL, false, true, parse.GetMySQLDataDirFromConf());
+            var mysqlRunning = ProccessHelper.IsProcessActiveByName(Constants.PROC_MYSQL, false, true, parse.GetMySQLDataDirFromConf());
 
             // Returns 2 when any app, web server or database server is running and 0 otherwise;
             // the caller adds this to the services result.
-            if (PHPreload || webserverrunningPROP || PRODBrunning) return 2;
+            if (appsRunning || webServerRunning || mysqlRunning) return 2;
 
             return 0;
         }
@@ -117,10 +117,10 @@ namespace checkMAMPservers {
                 Debug.WriteLine(mport.Value);
                 // Pulls the first digit run out of the matched line, which is the port since the
                 // "port" prefix holds no digits.
-                Match mportnumberg = Regex.Match(mport.Value.ToString(), "(\\d+)");
-                if (mportnumberg.Success) {
+                Match mportnumber = Regex.Match(mport.Value, "(\\d+)");
+                if (mportnumber.Success) {
                     try {
-                        int resultInt = int.Parse(mportnumberg.Value);
+                        int resultInt = int.Parse(mportnumber.Value);
                         result = resultInt.ToString();
                     } catch (Exception exc) {
                         exc.Message.ToString();
