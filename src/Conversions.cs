@@ -107,9 +107,8 @@ namespace checkMAMPservers
         }
         public static string EncodeBase64(string data)
         {
-            // UTF8 is the Encoding property that ASCIIEncoding inherits, so the bytes are UTF-8
-            // and non-ASCII text round-trips through DecodeBase64.
-            string encodedtext = Convert.ToBase64String(System.Text.ASCIIEncoding.UTF8.GetBytes(data)).ToString();
+            // The bytes are UTF-8, so non-ASCII text round-trips through DecodeBase64.
+            string encodedtext = Convert.ToBase64String(Encoding.UTF8.GetBytes(data));
             return encodedtext;
         }
         public static string DecodeBase64(string b64)
@@ -162,7 +161,7 @@ namespace checkMAMPservers
                 for (int i = 0; i < array.Length; i++)
                     copied.SetValue(DeepCopy(array.GetValue(i)), i);
 
-                return Convert.ChangeType(copied, obj.GetType());
+                return copied;
             }
             else if (type.IsClass)
             {
