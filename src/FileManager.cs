@@ -567,8 +567,8 @@ namespace checkMAMPservers
         {
             var bytes = Encoding.UTF8.GetBytes(s);
 
-            var hashstring = new SHA1CryptoServiceProvider();
-            var hashBytes = hashstring.ComputeHash(bytes);
+            var sha1 = new SHA1CryptoServiceProvider();
+            var hashBytes = sha1.ComputeHash(bytes);
 
             string hashString = HexStringFromBytes(hashBytes);
 
@@ -611,11 +611,11 @@ namespace checkMAMPservers
         {
             List<string> files = new List<string>();
 
-            string[] dirs = Directory.GetFiles(sourcedir, filemask);
+            string[] paths = Directory.GetFiles(sourcedir, filemask);
 
-            foreach (string dir in dirs)
+            foreach (string path in paths)
             {
-                string filename = Path.GetFileName(dir);
+                string filename = Path.GetFileName(path);
                 files.Add(filename);
             }
 
@@ -642,7 +642,7 @@ namespace checkMAMPservers
             {
                 // Only names that start with php, end in a digit and have a digit right after the
                 // prefix are taken.
-                if (dir.StartsWith("php") && dir.Length > 3 && Char.IsNumber(char.Parse(dir.Substring(dir.Length - 1, 1))) && Int32.TryParse(dir.Substring(3, 1), out int tester))
+                if (dir.StartsWith("php") && dir.Length > 3 && Char.IsNumber(dir[dir.Length - 1]) && Int32.TryParse(dir.Substring(3, 1), out _))
                 {
                     // Text from an .ini marker onward is dropped before the digits are read.
                     int indexlocini = dir.IndexOf(".ini");
@@ -683,7 +683,7 @@ namespace checkMAMPservers
                     }
 
                     string uservalue = finalvalue + "." + value;
-                    SimpleLogger.Add2LogDirectly("final string:" + uservalue.ToString());
+                    SimpleLogger.Add2LogDirectly("final string:" + uservalue);
                     //CultureInfo straightbar with dot not comma
                     CultureInfo ci = new CultureInfo("en");
 
@@ -842,10 +842,10 @@ namespace checkMAMPservers
         {
             // Keeps the text up to and including the first .exe, so C:\x\app.exe,0 becomes
             // C:\x\app.exe; a path without .exe stays as it is.
-            int indexlocini = filePath.IndexOf(".exe");
-            if (!filePath.EndsWith(".exe") && indexlocini >= 0)
+            int indexlocexe = filePath.IndexOf(".exe");
+            if (!filePath.EndsWith(".exe") && indexlocexe >= 0)
             {
-                filePath = filePath.Substring(0, indexlocini + 4);
+                filePath = filePath.Substring(0, indexlocexe + 4);
             }
 
             return filePath;
